@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Declaration order fixes the values, so anystate is 0.
+/// </summary>
+public enum CharacterState{
+	anystate,
+	idle,
+	vanish
+}
