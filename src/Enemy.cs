@@ -2,16 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum EnemyState
-{
-    chase,
-    gen,
-    gethit,
-    idle,
-    blind,
-    anystate
-}
-
 /// <summary>
 /// Normal slime: spawns, chases, randomly idles, can be slowed or blinded, drops gold one time in
 /// three.

@@ -7,8 +7,6 @@ using UnityEngine.Advertisements;
 
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
-using UnityEngine.SceneManagement;
 
 
 public class Environment : MonoBehaviour
@@ -777,7 +775,7 @@ public class Environment : MonoBehaviour
         {
             // This starts the 5 s cooldown during which the Ready screen keeps the buy button
             // covered.
-            StartCoroutine("AdsButtonCoolTime",BuyButtonCover);
+            StartCoroutine("AdsButtonCoolTime");
             SoundManager.instance.PlayMouseClick();
             unityAdsHelper.ShowRewardedAd(2);
         }

@@ -90,6 +90,11 @@ public class SoundManager : MonoBehaviour
     }
     public void PlayGetHeal()
     {
+        if (Environment.playerData.SoundOn)
+        {
+            myAudio.Stop();
+            myAudio.PlayOneShot(getHeal);
+        }
     }
     public void PlayGetHide()
     {

@@ -1,0 +1,494 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's part: builds the game's scene in code from the game's own classes, as Unity would load it
+/// (everything built inactive, fields wired, then activated so every Awake runs before any Start), and
+/// turns a player's taps, drags, keys and waits into calls on it. Art is blank placeholders.
+/// </summary>
+public class GameScene
+{
+    public Environment environment;
+    public VirtualJoystick joystick;
+    public Scroller scroller;
+    readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
+    readonly Dictionary<Button, GameObject> covers = new Dictionary<Button, GameObject>();
+    readonly List<GameObject> panels = new List<GameObject>();
+    readonly List<Text> texts = new List<Text>();
+    PointerEventData touch;
+
+    static GameObject Make(string name, Transform parent, string tag = "Untagged")
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.tag = tag;
+        return go;
+    }
+
+    static GameObject Make(string name, GameObject parent, string tag = "Untagged")
+    {
+        return Make(name, parent.transform, tag);
+    }
+
+    static BoxCollider Box(GameObject go, float x, float y, float z)
+    {
+        var box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(x, y, z);
+        return box;
+    }
+
+    // Wires a private [SerializeField] field as the Inspector would.
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    GameObject Panel(string name, GameObject canvas)
+    {
+        var panel = Make(name, canvas);
+        panel.SetActive(false);
+        panels.Add(panel);
+        return panel;
+    }
+
+    Text Label(string name, GameObject parent)
+    {
+        var text = Make(name, parent).AddComponent<Text>();
+        texts.Add(text);
+        return text;
+    }
+
+    GameObject Tap(string name, GameObject parent, Action onClick)
+    {
+        var button = Make(name, parent).AddComponent<Button>();
+        button.onClick.AddListener(onClick);
+        buttons.Add(name, button);
+        return button.gameObject;
+    }
+
+    GameObject Cover(string name, GameObject parent, GameObject button)
+    {
+        var cover = Make(name, parent);
+        cover.AddComponent<Image>();
+        covers.Add(button.GetComponent<Button>(), cover);
+        return cover;
+    }
+
+    static readonly string[] clipNames = { "slimeAttack", "slimeDie", "slimeShriek", "swordSlash", "getGold", "getHeal", "getHide", "getReverse", "getDamaged", "clickStat", "mouseClick", "baseballHit", "fire", "gameOver", "ready", "ingame", "night" };
+
+    static void Clips(MonoBehaviour manager)
+    {
+        foreach (string clip in clipNames)
+        {
+            FieldInfo f = manager.GetType().GetField(clip);
+            if (f != null)
+                f.SetValue(manager, new AudioClip(clip));
+        }
+    }
+
+    public static GameScene Build()
+    {
+        Engine.Reset();
+        var s = new GameScene();
+        var scene = new GameObject("Scene");
+        scene.SetActive(false);
+        var prefabs = Make("Prefabs", scene);
+        prefabs.SetActive(false);
+        // Sound and music wake before Environment, which plays a click on the first launch.
+        var sound = Make("SoundManager", scene);
+        sound.AddComponent<AudioSource>();
+        var soundManager = sound.AddComponent<SoundManager>();
+        Clips(soundManager);
+        var music = Make("BGMManager", scene);
+        music.AddComponent<AudioSource>();
+        var bgm = music.AddComponent<BGMManager>();
+        Clips(bgm);
+        var iap = Make("IAPManager", scene).AddComponent<IAPManager>();
+        var env = s.environment = Make("Environment", scene).AddComponent<Environment>();
+
+        // Prefabs
+        var damageLog = Make("DamageLog", prefabs);
+        damageLog.AddComponent<TextMesh>();
+        damageLog.AddComponent<DamageLog>();
+
+        var gold = Make("Gold", prefabs);
+        gold.AddComponent<ItemIdle>();
+        var coin = Make("Coin", gold);
+        Set(coin.AddComponent<Gold>(), "amount", 10);
+        Box(coin, 1, 1, 1);
+
+        var enemy = Make("Slime", prefabs, "Enemy");
+        var slime = enemy.AddComponent<Enemy>();
+        slime.slimeCollider = Box(enemy, 1, 1, 1);
+        enemy.AddComponent<Animator>();
+        Make("Body", enemy);
+        slime.LogPoint = Make("LogPoint", enemy).transform;
+        slime.LogPoint.localPosition = new Vector3(0, 1.5f, 0);
+        slime._particleSystem1 = Make("DieParticle", enemy).AddComponent<ParticleSystem>();
+        slime._particleSystem2 = Make("PartParticle", enemy).AddComponent<ParticleSystem>();
+        slime.Gold = gold;
+        slime.DamageLog = damageLog;
+        Set(slime, "slimeMat", new Material("Slime"));
+        Set(slime, "slimePartMat", new Material("SlimePart"));
+        Set(slime, "slimeColor", new[] { new Color(0.4f, 0.9f, 0.4f), new Color(0.3f, 0.6f, 1f), new Color(1f, 0.85f, 0.2f), new Color(0.7f, 0.3f, 0.9f), new Color(1f, 0.3f, 0.3f) });
+
+        var missle = Make("Missle", prefabs, "Missle");
+        missle.AddComponent<SlimeMissle>();
+        Box(missle, 0.5f, 0.5f, 0.5f);
+
+        var bossObject = Make("BossSlime", prefabs, "BossEnemy");
+        var boss = bossObject.AddComponent<BossEnemy>();
+        boss.slimeCollider = Box(bossObject, 2.5f, 2.5f, 2.5f);
+        bossObject.AddComponent<Animator>();
+        Make("Body", bossObject);
+        boss.SpawnPoints = Make("SpawnPoints", bossObject).transform;
+        boss.MissleSpawnPoint = new Transform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            boss.MissleSpawnPoint[i] = Make("MissleSpawnPoint" + i, boss.SpawnPoints).transform;
+            boss.MissleSpawnPoint[i].localRotation = Quaternion.Euler(0, 90 * i, 0);
+            boss.MissleSpawnPoint[i].localPosition = boss.MissleSpawnPoint[i].localRotation * new Vector3(0, 1, 2);
+        }
+        boss._particleSystem1 = Make("DieParticle", bossObject).AddComponent<ParticleSystem>();
+        boss._particleSystem2 = Make("PartParticle", bossObject).AddComponent<ParticleSystem>();
+        boss._particleSystem3 = Make("SmokeParticle", bossObject).AddComponent<ParticleSystem>();
+        boss.Missle = missle;
+        boss.Gold = gold;
+        boss.DamageLog = damageLog;
+
+        var randomItem = Make("RandomItem", prefabs);
+        randomItem.AddComponent<ItemIdle>();
+        var item = Make("Item", randomItem, "Item");
+        item.AddComponent<RandomItem>();
+        Box(item, 1, 1, 1);
+
+        var spiderWeb = Make("SpiderWebObject", prefabs);
+        var web = Make("Web", spiderWeb);
+        web.AddComponent<SpiderWeb>();
+        Box(web, 4, 1, 4);
+
+        var pig = Make("PetPig", prefabs);
+        pig.AddComponent<Pet>();
+        pig.AddComponent<NavMeshAgent>().speed = 6f;
+        pig.AddComponent<Animator>();
+
+        var goldImage = Make("GoldImage", prefabs);
+        goldImage.AddComponent<Image>();
+        goldImage.AddComponent<GoldDrop>();
+
+        // Player
+        var player = Make("Player", scene);
+        var character = player.AddComponent<Character>();
+        var control = player.AddComponent<ThirdPersonUserControl>();
+        character.Speed = 6f;
+        character.material = new Material("Player");
+        var hurtbox = Make("Hurtbox", player, "Player");
+        Box(hurtbox, 1, 2, 1);
+        var dmgRange = hurtbox.AddComponent<CharacterDmgRange>();
+        dmgRange.DamageLog = damageLog;
+        Set(dmgRange, "environment", env);
+        character.DamagedRange = hurtbox;
+        character.AttackRange = Make("AttackRange", player, "WeaponAtk");
+        character.AttackRange.transform.localPosition = new Vector3(0, 0, 1.2f);
+        Box(character.AttackRange, 2, 2, 1.6f);
+        character.AttackRange.AddComponent<Attack>().Slash = character.AttackRange.AddComponent<ParticleSystem>();
+        Box(Make("ItemCollector", player, "ItemCollector"), 1.5f, 2, 1.5f);
+        character.Ghost = Make("Ghost", player);
+        character.CriticalIcon = Make("CriticalIcon", player);
+        character.CriticalIcon.SetActive(false);
+        character.DizzyEffect = Make("DizzyEffect", player);
+        character.DizzyEffect.AddComponent<dizzy>();
+        character.DizzyEffect.SetActive(false);
+        character._healEffect = Make("HealEffect", player).AddComponent<ParticleSystem>();
+        character._blackSmoke = Make("BlackSmoke", player).AddComponent<ParticleSystem>();
+        character.SpiderWebObject = spiderWeb;
+
+        // One weapon per ID; the skill weapons get their skill objects.
+        var weapons = Make("Weapons", player);
+        env.WeaponList = new GameObject[15];
+        for (int i = 0; i < 15; i++)
+        {
+            var weapon = Make("Weapon" + i, weapons).AddComponent<WeaponObject>();
+            weapon.ID = i;
+            weapon.SpawnPoint = Make("SpawnPoint", weapon.gameObject).transform;
+            weapon.SpawnPoint.localPosition = new Vector3(0, 1, 1);
+            weapon.thisSkill = SkillObject(prefabs, i);
+            env.WeaponList[i] = weapon.gameObject;
+        }
+
+        var camera = Make("Main Camera", scene, "MainCamera");
+        camera.transform.position = new Vector3(0, 12, -10);
+        camera.AddComponent<Camera>();
+        var mainCamera = env.mainCamera = camera.AddComponent<MainCamera>();
+        mainCamera.Target = player.transform;
+
+        // World
+        Make("Ground", scene).AddComponent<GroundPart>();
+        env.gameLight = Make("Light", scene);
+        var displayZone = Make("DisplayZone", scene);
+        displayZone.SetActive(false);
+        Set(env, "DisplayZone", displayZone);
+        var tower = Make("AdvTower", scene);
+        tower.transform.position = new Vector3(10, 0, 10);
+        Box(tower, 2, 4, 2);
+        tower.AddComponent<AdvTower>().environment = env;
+        env.towerTr = tower.transform;
+        var hpdrink = Make("Hpdrink", scene);
+        hpdrink.transform.position = new Vector3(-8, 0, 6);
+        hpdrink.AddComponent<Hpdrink>();
+        Box(hpdrink, 1, 1, 1);
+        var deadZone = Make("DeadZone", scene);
+        deadZone.transform.position = new Vector3(0, 0, 60);
+        Box(deadZone, 200, 20, 10);
+        var label = Make("PlayerLabel", scene).AddComponent<Player3DUI>();
+        label.target = player.transform;
+        label.offset = new Vector3(0, 2.5f, 0);
+        Set(env, "garbageCollector", Make("GarbageCollector", scene).transform);
+
+        // UI
+        var canvas = Make("Canvas", scene);
+        var ready = env.ReadyPanel = s.Panel("ReadyPanel", canvas);
+        ready.SetActive(true);
+        env.MaxScoreView = s.Label("BestScore", ready);
+        env.GameTitle = s.Label("Title", ready);
+        env.MaxHpView = s.Label("HP", ready);
+        env.STRView = s.Label("STR", ready);
+        env.SPEEDView = s.Label("DEX", ready);
+        env.LeftStatView = s.Label("Points", ready);
+        env.LevelView = s.Label("Level", ready);
+        env.WeaponInfoView = s.Label("WeaponInfo", ready);
+        env.Device = s.Label("Device", ready);
+        env.ExpView = Make("ExpBar", ready).AddComponent<Image>();
+        env.HpUpButton = s.Tap("HpUp", ready, () => env.StatUpClick("HP"));
+        env.StrUpButton = s.Tap("StrUp", ready, () => env.StatUpClick("STR"));
+        env.DexUpButton = s.Tap("DexUp", ready, () => env.StatUpClick("DEX"));
+        env.StatInfo = Make("StatInfo", ready);
+        s.Tap("Play", ready, env.Play);
+        s.Tap("Shop", ready, env.Shop);
+        s.Tap("Credit", ready, env.Credit);
+        s.Tap("Info", ready, env.Info);
+        s.Tap("IAP", ready, env.IAP);
+        s.Tap("Leaderboard", ready, env.ShowLeaderboard);
+        soundManager.disAbleMark = Make("SoundOffMark", s.Tap("Sound", ready, soundManager.SoundMute));
+        bgm.disAbleMark = Make("MusicOffMark", s.Tap("Music", ready, bgm.MusicMute));
+
+        var quit = env.QuitPanel = s.Panel("QuitPanel", canvas);
+        s.Tap("QuitYes", quit, env.Quit);
+        s.Tap("QuitNo", quit, env.QuitOff);
+
+        var play = env.PlayPanel = s.Panel("PlayPanel", canvas);
+        play.AddComponent<Image>();
+        env.StageLevelView = s.Label("Stage", play);
+        env.ScoreView = s.Label("Score", play);
+        env.GoldView = s.Label("Gold", play);
+        env.HpView = s.Label("HpText", play);
+        env.hp_Bar = Make("HpBar", play).AddComponent<Image>();
+        character.SkillGaugeImage = Make("SkillGauge", play).AddComponent<Image>();
+        env.pauseButton = s.Tap("Pause", play, env.Pause).GetComponent<Button>();
+        env.Joystick = Make("Joystick", play);
+        env.Joystick.transform.position = new Vector3(100, 150, 0);
+        control.joystick = s.joystick = env.Joystick.AddComponent<VirtualJoystick>();
+
+        s.Tap("Resume", env.PausePanel = s.Panel("PausePanel", canvas), env.Pause);
+
+        var adsHelper = Make("UnityAdsHelper", env.gameObject).AddComponent<UnityAdsHelper>();
+        Set(env, "unityAdsHelper", adsHelper);
+        var beforeEnd = env.BeforEndPanel = s.Panel("ContinuePanel", canvas);
+        s.Tap("Continue", beforeEnd, () => adsHelper.ShowRewardedAd(0));
+        s.Tap("GiveUp", beforeEnd, env.End);
+        var adv = env.AdvPanel = s.Panel("AdvPanel", canvas);
+        s.Tap("WatchAd", adv, () => adsHelper.ShowRewardedAd(3));
+        s.Tap("CloseAd", adv, env.InGameAdvUI);
+
+        var end = env.EndPanel = s.Panel("EndPanel", canvas);
+        env.EndScoreView = s.Label("EndScore", end);
+        env.EndMaxScoreView = s.Label("EndBest", end);
+        env.EndGoldView = s.Label("EndGold", end);
+        env.NowGoldView = s.Label("NowGold", end);
+        env.RewardMutiplyView = s.Label("Multiplier", end);
+        s.Tap("Home", end, env.Home);
+        env.AdsButtonCover = s.Cover("GoldAdCover", end, s.Tap("GoldAd", end, env.GoldRewardAds));
+
+        var shop = env.ShopPanel = s.Panel("ShopPanel", canvas);
+        env.ShopGoldView = s.Label("ShopGold", shop);
+        var scrollerObject = Make("Scroller", shop);
+        scrollerObject.transform.position = new Vector3(300, 600, 0);
+        var scroll = s.scroller = scrollerObject.AddComponent<Scroller>();
+        scroll.content = Make("Items", scrollerObject).transform;
+        for (int i = 0; i < 15; i++)
+            Make("Item" + i, scroll.content.gameObject).transform.localPosition = new Vector3(i * scroll.itemWidth, 0, 0);
+        Set(env, "scroller", scroll);
+        env.SelectButton = s.Tap("Select", shop, env.SelectItem);
+        s.Label("SelectText", env.SelectButton);
+        env.BuyButton = s.Tap("Buy", shop, env.BuyItem);
+        s.Label("Price", env.BuyButton);
+        env.GoldImage = Make("GoldIcon", env.BuyButton);
+        env.AdsImage = Make("AdIcon", env.BuyButton);
+        env.BuyButtonCover = s.Cover("BuyCover", shop, env.BuyButton);
+        s.Tap("ShopClose", shop, env.Shop);
+
+        var credit = env.CreditPanel = s.Panel("CreditPanel", canvas);
+        s.Tap("CreditClose", credit, env.Credit);
+        s.Tap("Link", credit, () => env.OpenLink("https://example.com/"));
+        s.Tap("ResetData", credit, env.ResetPlayerData);
+        s.Tap("InfoClose", env.InfoPanel = s.Panel("InfoPanel", canvas), env.Info);
+
+        var iapPanel = env.IAPPanel = s.Panel("IAPPanel", canvas);
+        var product = iapPanel.AddComponent<IAPProduct>();
+        s.Tap("Buy1000Gold", iapPanel, product.Buy1_09Dollar);
+        env.NoAdsBuyButton = s.Tap("NoAds", iapPanel, product.BuyNoAds);
+        Make("Outline", env.NoAdsBuyButton).AddComponent<Outline>();
+        s.Tap("BuyResetStat", iapPanel, iap.BuyResetStat);
+        s.Tap("IAPClose", iapPanel, env.IAP);
+
+        env.GoldParty = Make("GoldParty", canvas);
+        env.GoldParty.AddComponent<GoldParty>().GoldImage = goldImage;
+        env.GoldParty.SetActive(false);
+
+        env.Player = player;
+        env.Enemy = enemy;
+        env.BossEnemy = bossObject;
+        env.randomItem = randomItem;
+        env.petPig = pig;
+
+        scene.SetActive(true);
+        Engine.Frame();
+        return s;
+    }
+
+    // Skill objects: Energy Ball and Hell Fire are thrown, Wind Slash flies, Sunset and It stay at the
+    // player, the bat's ball rolls and spins, the frying pan's egg stays where it falls.
+    static GameObject SkillObject(GameObject prefabs, int weaponID)
+    {
+        var skill = Make("Skill" + weaponID, prefabs, "SkillAtk");
+        switch (weaponID)
+        {
+            case 5:
+            case 7:
+                var thrown = skill.AddComponent<ThrowSkill>();
+                thrown.ID = (int)new Weapon(weaponID).GetSkill();
+                thrown.LifeTime = 2f;
+                thrown.speed = weaponID == 5 ? 15f : 8f;
+                break;
+            case 6:
+                var wind = skill.AddComponent<WindAttack>();
+                wind.LifeTime = 1.5f;
+                wind.speed = 12f;
+                break;
+            case 8:
+            case 9:
+                var close = skill.AddComponent<CloseSkill>();
+                close.ID = (int)new Weapon(weaponID).GetSkill();
+                close.LifeTime = 1f;
+                break;
+            case 13:
+                var ball = skill.AddComponent<SkillCtrl>();
+                ball.ID = (int)Skill.Baseball;
+                ball.LifeTime = 2f;
+                ball.speed = 10f;
+                break;
+            case 14:
+                skill.AddComponent<BuffSkill>();
+                break;
+            default:
+                return null;
+        }
+        Box(skill, 3, 2, 3);
+        return skill;
+    }
+
+    /// <summary>Taps the button of that name if it is on screen: active, enabled, interactable and not covered.</summary>
+    public bool Click(string name)
+    {
+        Button button;
+        GameObject cover;
+        if (!buttons.TryGetValue(name, out button) || !OnScreen(button) || (covers.TryGetValue(button, out cover) && cover.activeInHierarchy))
+            return false;
+        button.onClick.Invoke();
+        Engine.Frame();
+        return true;
+    }
+
+    static bool OnScreen(Button button)
+    {
+        return button.gameObject.activeInHierarchy && button.enabled && button.interactable;
+    }
+
+    MonoBehaviour Touchable(string component)
+    {
+        MonoBehaviour target = component == "VirtualJoystick" ? joystick : component == "Scroller" ? (MonoBehaviour)scroller : null;
+        return target != null && target.gameObject.activeInHierarchy ? target : null;
+    }
+
+    /// <summary>A touch goes down on the component's centre and drags to the screen point (x, y).</summary>
+    public bool Drag(string component, float x, float y)
+    {
+        MonoBehaviour target = Touchable(component);
+        if (target == null)
+            return false;
+        Vector2 centre = target.transform.position;
+        touch = new PointerEventData(null) { pressPosition = centre, position = centre };
+        (target as IPointerDownHandler)?.OnPointerDown(touch);
+        (target as IBeginDragHandler)?.OnBeginDrag(touch);
+        touch.position = new Vector2(x, y);
+        (target as IDragHandler)?.OnDrag(touch);
+        Engine.Frame();
+        return true;
+    }
+
+    public bool Release(string component)
+    {
+        MonoBehaviour target = Touchable(component);
+        if (target == null || touch == null)
+            return false;
+        (target as IPointerUpHandler)?.OnPointerUp(touch);
+        (target as IEndDragHandler)?.OnEndDrag(touch);
+        touch = null;
+        Engine.Frame();
+        return true;
+    }
+
+    public void Key(string name)
+    {
+        Engine.PressKey(name);
+        Engine.Frame();
+    }
+
+    public void Wait(float seconds)
+    {
+        Engine.Step(seconds);
+    }
+
+    /// <summary>What the screen shows: panels, buttons, texts, bars and where things are.</summary>
+    public string Show()
+    {
+        var lines = new List<string>();
+        lines.Add("panels: " + string.Join(", ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
+        lines.Add("buttons: " + string.Join(", ", buttons.Where(b => OnScreen(b.Value) && !(covers.ContainsKey(b.Value) && covers[b.Value].activeInHierarchy)).Select(b => b.Key)));
+        foreach (Text text in texts)
+            if (text.gameObject.activeInHierarchy && text.text.Length > 0)
+                lines.Add(text.name + ": " + text.text.Replace("\n", " / ").TrimEnd(' ', '/'));
+        if (environment.PlayPanel.activeInHierarchy)
+            lines.Add("HP bar: " + environment.hp_Bar.fillAmount.ToString("0.00"));
+        if (environment.ReadyPanel.activeInHierarchy)
+            lines.Add("EXP bar: " + environment.ExpView.fillAmount.ToString("0.00"));
+        lines.Add("player " + environment.Player.transform.position);
+        foreach (Enemy e in UnityEngine.Object.FindObjectsOfType<Enemy>())
+            lines.Add("slime " + e.transform.position + " HP " + e.Hp);
+        foreach (BossEnemy b in UnityEngine.Object.FindObjectsOfType<BossEnemy>())
+            lines.Add("boss " + b.transform.position);
+        foreach (RandomItem i in UnityEngine.Object.FindObjectsOfType<RandomItem>())
+            lines.Add("item " + i.transform.position);
+        foreach (Gold g in UnityEngine.Object.FindObjectsOfType<Gold>())
+            lines.Add("gold " + g.transform.position);
+        foreach (Pet p in UnityEngine.Object.FindObjectsOfType<Pet>())
+            lines.Add("pet " + p.transform.position);
+        return string.Join(System.Environment.NewLine, lines);
+    }
+}
