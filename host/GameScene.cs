@@ -244,7 +244,7 @@ public class GameScene
         hpdrink.AddComponent<Hpdrink>();
         Box(hpdrink, 1, 1, 1);
         var deadZone = Make("DeadZone", scene);
-        deadZone.transform.position = new Vector3(0, 0, 60);
+        deadZone.transform.position = new Vector3(0, 0, 25);
         Box(deadZone, 200, 20, 10);
         var label = Make("PlayerLabel", scene).AddComponent<Player3DUI>();
         label.target = player.transform;

@@ -22,9 +22,8 @@ namespace UnityEngine
         /// <summary>A new start of the program: every object, timer and key goes, time starts at 0.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects)
-                go.destroyed = true;
-            objects.Clear();
+            foreach (GameObject go in objects.ToArray())
+                Kill(go.transform);
             behaviours.Clear();
             coroutines.Clear();
             invokes.Clear();
