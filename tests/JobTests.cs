@@ -138,4 +138,250 @@ public class JobTests : SceneTest
         Assert.InRange(env.Player.transform.position.z, 19f, 21f);
         Assert.True(player.Ghost.activeSelf);
     }
+
+    [Fact]
+    public void Job09_PickupsGiveGoldItemsAndHeal()
+    {
+        Click("Play");
+        player.Health = 5000;
+        Object.Instantiate(env.Enemy.GetComponent<Enemy>().Gold, env.Player.transform.position, Quaternion.identity);
+        Wait(0.1f);
+        Assert.Equal(10, env.GameGold);
+
+        Object.Instantiate(env.randomItem, env.Player.transform.position, Quaternion.identity);
+        Wait(0.1f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Item"));
+        Assert.True(player.cState == CharacterState.vanish || player.DizzyEffect.activeSelf || Object.FindObjectsOfType<SpiderWeb>().Length > 0 || player._healEffect.isPlaying);
+
+        Hpdrink drink = Object.FindObjectOfType<Hpdrink>();
+        scene.Drag("VirtualJoystick", 20, 210);
+        Assert.True(WaitUntil(() => drink == null, 3));
+        Assert.True(player._healEffect.isPlaying);
+    }
+
+    [Fact]
+    public void Job10_TheEquippedWeaponFiresItsSkill()
+    {
+        GiveGold(2000);
+        Click("Shop");
+        scene.Drag("Scroller", -300, 600);
+        scene.Release("Scroller");
+        Click("Buy");
+        Click("Select");
+        Assert.Equal("Espado", player.NowWeapon.wName);
+        Click("ShopClose");
+        Click("Play");
+        player.Health = 5000;
+        Wait(2);
+        Assert.InRange(player.SkillGaugeImage.fillAmount, 0.2f, 0.6f);
+        Assert.True(WaitUntil(() => Object.FindObjectsOfType<WindAttack>().Length > 0, 3));
+    }
+
+    [Fact]
+    public void Job11_DeathOffersOneContinueThatKeepsScoreAndGold()
+    {
+        Click("Play");
+        player.Health = 1;
+        Assert.True(WaitUntil(() => player.Health == 0, 20));
+        Assert.True(player.Ghost.activeSelf);
+        Wait(0.1f);
+        Assert.False(env.Joystick.activeSelf);
+        env.GameScore = 5;
+        env.GameGold = 7;
+        Wait(3);
+        Assert.True(env.BeforEndPanel.activeSelf);
+        Assert.Equal("gameOver", LastSound().name);
+
+        Click("Continue");
+        Assert.Equal(GameState.Play, env.State);
+        Assert.Equal(new[] { 5, 7 }, new[] { env.GameScore, env.GameGold });
+        Assert.False(player.Ghost.activeSelf);
+
+        scene.Drag("VirtualJoystick", 100, 250);
+        Assert.True(WaitUntil(() => player.Health == 0, 8));
+        Wait(3.1f);
+        Assert.False(env.BeforEndPanel.activeSelf);
+        Assert.True(env.EndPanel.activeSelf);
+    }
+
+    [Fact]
+    public void Job12_TheEndScreenPaysGoldAndExpAndTheAdMultipliesTheGold()
+    {
+        Click("Play");
+        env.GameScore = 3;
+        env.GameGold = 5;
+        env.GameExp = 4;
+        scene.Key("escape");
+        Assert.True(env.EndPanel.activeSelf);
+        Assert.Equal("SCORE 3", env.EndScoreView.text);
+        Assert.Equal("BEST 3", env.EndMaxScoreView.text);
+        Assert.Equal(5, data.Gold);
+        int multiplier = int.Parse(env.RewardMutiplyView.text.Substring(1));
+        Assert.Equal("+ " + 5 * multiplier, env.EndGoldView.text);
+        Assert.Equal(new[] { 2, 4 }, new[] { data.Lv, data.LeftStat });
+
+        Click("GoldAd");
+        Assert.Equal(5 + 5 * multiplier, data.Gold);
+        Assert.True(env.GoldParty.activeSelf);
+        Assert.False(scene.Click("GoldAd"));
+        Click("Home");
+        Assert.True(env.ReadyPanel.activeSelf);
+        Restart();
+        Assert.Equal(5 + 5 * multiplier, data.Gold);
+    }
+
+    [Fact]
+    public void Job13_PauseStopsTimeAndEscapeEndsOrQuits()
+    {
+        Click("Play");
+        Click("Pause");
+        Assert.Equal(0f, Time.timeScale);
+        Vector3 slime = Object.FindObjectOfType<Enemy>().transform.position;
+        Wait(1);
+        Assert.Equal(slime.ToString(), Object.FindObjectOfType<Enemy>().transform.position.ToString());
+        Click("Resume");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(env.PausePanel.activeSelf);
+
+        scene.Key("escape");
+        Assert.True(env.EndPanel.activeSelf);
+        Click("Home");
+        scene.Key("escape");
+        Assert.True(env.QuitPanel.activeSelf);
+        Click("QuitNo");
+        Assert.False(env.QuitPanel.activeSelf);
+        scene.Key("escape");
+        Click("QuitYes");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void Job14_TheShopSellsForGoldOrAdsAndEquips()
+    {
+        Click("Shop");
+        scene.Drag("Scroller", 100, 600);
+        scene.Release("Scroller");
+        Assert.Equal("100", env.BuyButton.transform.GetChild(0).GetComponent<Text>().text);
+        Assert.False(scene.Click("Buy"));
+        GiveGold(150);
+        Wait(0.1f);
+        Click("Buy");
+        Assert.Equal(50, data.Gold);
+        Click("Select");
+        Assert.Equal(2, data.NowWeapon);
+        Assert.Equal("๑•̀_•́๑", env.SelectButton.transform.GetChild(0).GetComponent<Text>().text);
+
+        scene.Drag("Scroller", 200, 600);
+        scene.Release("Scroller");
+        Assert.Equal("2 Left", env.BuyButton.transform.GetChild(0).GetComponent<Text>().text);
+        Click("Buy");
+        Assert.Equal("1 Left", env.BuyButton.transform.GetChild(0).GetComponent<Text>().text);
+        Assert.False(scene.Click("Buy"));
+        Wait(5.1f);
+        Click("Buy");
+        Assert.Contains(3, data.MyWeaponList);
+        Assert.Equal("SELECT", env.SelectButton.transform.GetChild(0).GetComponent<Text>().text);
+
+        Click("ShopClose");
+        Assert.Equal("STR 2", env.STRView.text);
+        Assert.Equal(Color.red.ToString(), env.STRView.color.ToString());
+    }
+
+    [Fact]
+    public void Job15_TheTowerAdBringsAPetAndTurnsTheTowerOff()
+    {
+        Click("Play");
+        player.Health = 5000;
+        scene.Drag("VirtualJoystick", 170, 220);
+        Assert.True(WaitUntil(() => env.AdvPanel.activeSelf, 4));
+        Assert.Equal(0f, Time.timeScale);
+        Click("WatchAd");
+        Assert.True(env.hasPet);
+        Assert.Equal(1f, Time.timeScale);
+        scene.Release("VirtualJoystick");
+        Wait(6);
+        Pet pet = Object.FindObjectOfType<Pet>();
+        Assert.InRange(Vector3.Distance(pet.transform.position, env.Player.transform.position), 0f, 3.2f);
+        Assert.False(env.towerTr.GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
+    public void Job16_PurchasesAreGrantedOnlyWhenTheStoreSaysPaid()
+    {
+        Click("IAP");
+        Click("Buy1000Gold");
+        Click("NoAds");
+        Click("BuyResetStat");
+        Assert.Equal(0, data.Gold);
+        Assert.False(data.AdsRemoved);
+
+        data.Lv = 3;
+        Click("IAPClose");
+        Click("HpUp");
+        Click("IAP");
+        UnityPurchasing.answerPaid = true;
+        try
+        {
+            Click("Buy1000Gold");
+            Assert.Equal(1000, data.Gold);
+            Click("IAP");
+            Click("NoAds");
+            Assert.True(data.AdsRemoved);
+            Click("IAP");
+            Assert.False(env.NoAdsBuyButton.GetComponent<Button>().interactable);
+            Click("BuyResetStat");
+            Assert.Equal(new[] { 1, 7 }, new[] { player.Hp, data.LeftStat });
+        }
+        finally
+        {
+            UnityPurchasing.answerPaid = false;
+        }
+    }
+
+    [Fact]
+    public void Job17_SoundAndMusicMute()
+    {
+        Click("Sound");
+        Assert.False(data.SoundOn);
+        Assert.True(SoundManager.instance.disAbleMark.activeSelf);
+        AudioClip last = LastSound();
+        Click("Credit");
+        Assert.Same(last, LastSound());
+
+        Click("Music");
+        Assert.False(Music().isPlaying);
+        Wait(0.1f);
+        Assert.True(BGMManager.instance.disAbleMark.activeSelf);
+        Click("Play");
+        Assert.False(Music().isPlaying);
+        scene.Key("escape");
+        Click("Home");
+        Click("Music");
+        Assert.True(Music().isPlaying);
+        Assert.Equal("ingame", Music().clip.name);
+    }
+
+    [Fact]
+    public void Job18_PanelsToggleAndLinksOpen()
+    {
+        Click("Credit");
+        Assert.True(env.CreditPanel.activeSelf);
+        Assert.Contains("[OpenURL] https://", Printed(() => Click("Link")));
+        Click("CreditClose");
+        Assert.False(env.CreditPanel.activeSelf);
+        Click("InfoClose");
+        Assert.False(env.InfoPanel.activeSelf);
+        Click("Info");
+        Assert.True(env.InfoPanel.activeSelf);
+    }
+
+    [Fact]
+    public void Job19_TheLeaderboardHoldsTheBestScore()
+    {
+        Click("Play");
+        env.GameScore = 4;
+        scene.Key("escape");
+        Click("Home");
+        Assert.Contains("YOUR_LEADERBOARD_ID: 4", Printed(() => Click("Leaderboard")));
+    }
 }
