@@ -23,17 +23,12 @@ public class GameScene
     readonly List<Text> texts = new List<Text>();
     PointerEventData touch;
 
-    static GameObject Make(string name, Transform parent, string tag = "Untagged")
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.tag = tag;
-        return go;
-    }
-
     static GameObject Make(string name, GameObject parent, string tag = "Untagged")
     {
-        return Make(name, parent.transform, tag);
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.tag = tag;
+        return go;
     }
 
     static BoxCollider Box(GameObject go, float x, float y, float z)
@@ -80,16 +75,12 @@ public class GameScene
         return cover;
     }
 
-    static readonly string[] clipNames = { "slimeAttack", "slimeDie", "slimeShriek", "swordSlash", "getGold", "getHeal", "getHide", "getReverse", "getDamaged", "clickStat", "mouseClick", "baseballHit", "fire", "gameOver", "ready", "ingame", "night" };
-
+    // Every clip field gets a blank clip of its own name.
     static void Clips(MonoBehaviour manager)
     {
-        foreach (string clip in clipNames)
-        {
-            FieldInfo f = manager.GetType().GetField(clip);
-            if (f != null)
-                f.SetValue(manager, new AudioClip(clip));
-        }
+        foreach (FieldInfo f in manager.GetType().GetFields())
+            if (f.FieldType == typeof(AudioClip))
+                f.SetValue(manager, new AudioClip(f.Name));
     }
 
     public static GameScene Build()
@@ -151,7 +142,7 @@ public class GameScene
         boss.MissleSpawnPoint = new Transform[4];
         for (int i = 0; i < 4; i++)
         {
-            boss.MissleSpawnPoint[i] = Make("MissleSpawnPoint" + i, boss.SpawnPoints).transform;
+            boss.MissleSpawnPoint[i] = Make("MissleSpawnPoint" + i, boss.SpawnPoints.gameObject).transform;
             boss.MissleSpawnPoint[i].localRotation = Quaternion.Euler(0, 90 * i, 0);
             boss.MissleSpawnPoint[i].localPosition = boss.MissleSpawnPoint[i].localRotation * new Vector3(0, 1, 2);
         }
@@ -362,42 +353,46 @@ public class GameScene
         return s;
     }
 
-    // Skill objects: Energy Ball and Hell Fire are thrown, Wind Slash flies, Sunset and It stay at the
-    // player, the bat's ball rolls and spins, the frying pan's egg stays where it falls.
+    // Skill objects: Energy Ball and Hell Fire are thrown, Wind Slash flies, Sunset and It burst around the
+    // player, the bat's ball rolls and spins, the frying pan's egg lies where it falls. The Healing Sword's
+    // aura follows the player and hits nothing: WeaponObject does the healing.
     static GameObject SkillObject(GameObject prefabs, int weaponID)
     {
+        int skillID = (int)new Weapon(weaponID).GetSkill();
+        if (skillID == 0)
+            return null;
         var skill = Make("Skill" + weaponID, prefabs, "SkillAtk");
-        switch (weaponID)
+        switch ((Skill)skillID)
         {
-            case 5:
-            case 7:
+            case Skill.Energy_Ball:
+            case Skill.Hell_Fire:
                 var thrown = skill.AddComponent<ThrowSkill>();
-                thrown.ID = (int)new Weapon(weaponID).GetSkill();
+                thrown.ID = skillID;
                 thrown.LifeTime = 2f;
-                thrown.speed = weaponID == 5 ? 15f : 8f;
+                thrown.speed = 10f;
                 break;
-            case 6:
+            case Skill.Wind_Slash:
                 var wind = skill.AddComponent<WindAttack>();
                 wind.LifeTime = 1.5f;
                 wind.speed = 12f;
                 break;
-            case 8:
-            case 9:
-                var close = skill.AddComponent<CloseSkill>();
-                close.ID = (int)new Weapon(weaponID).GetSkill();
-                close.LifeTime = 1f;
-                break;
-            case 13:
+            case Skill.Baseball:
+            case Skill.Fried_Egg:
                 var ball = skill.AddComponent<SkillCtrl>();
-                ball.ID = (int)Skill.Baseball;
-                ball.LifeTime = 2f;
-                ball.speed = 10f;
-                break;
-            case 14:
-                skill.AddComponent<BuffSkill>();
+                ball.ID = skillID;
+                ball.LifeTime = 3f;
+                ball.speed = skillID == (int)Skill.Baseball ? 10f : 0f;
                 break;
             default:
-                return null;
+                var close = skill.AddComponent<CloseSkill>();
+                close.ID = skillID;
+                close.LifeTime = 1f;
+                if (skillID == (int)Skill.Healing)
+                {
+                    skill.AddComponent<BuffSkill>();
+                    return skill;
+                }
+                break;
         }
         Box(skill, 3, 2, 3);
         return skill;

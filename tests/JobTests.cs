@@ -175,6 +175,13 @@ public class JobTests : SceneTest
         Wait(2);
         Assert.InRange(player.SkillGaugeImage.fillAmount, 0.2f, 0.6f);
         Assert.True(WaitUntil(() => Object.FindObjectsOfType<WindAttack>().Length > 0, 3));
+
+        Enemy slime = Object.Instantiate(env.Enemy, new Vector3(20, 0.3f, 20), Quaternion.identity).GetComponent<Enemy>();
+        Wait(0.1f);
+        int hp = slime.Hp;
+        Object.Instantiate(env.WeaponList[6].GetComponent<WeaponObject>().thisSkill, slime.transform.position, Quaternion.identity);
+        Wait(0.1f);
+        Assert.True(slime.Hp < hp);
     }
 
     [Fact]
@@ -302,6 +309,7 @@ public class JobTests : SceneTest
         Wait(6);
         Pet pet = Object.FindObjectOfType<Pet>();
         Assert.InRange(Vector3.Distance(pet.transform.position, env.Player.transform.position), 0f, 3.2f);
+        Assert.True(pet.GetComponent<Animator>().GetBool("isIdle"));
         Assert.False(env.towerTr.GetComponent<BoxCollider>().enabled);
     }
 

@@ -82,6 +82,31 @@ public class RulesTests : SceneTest
     }
 
     [Fact]
+    public void AHitKnocksASlimeBackAndAKillDropsGoldOneTimeInThree()
+    {
+        Click("Play");
+        BoxCollider sword = player.AttackRange.GetComponent<BoxCollider>();
+        Enemy slime = Object.Instantiate(env.Enemy, new Vector3(0, 0.3f, 8), Quaternion.identity).GetComponent<Enemy>();
+        Wait(0.1f);
+        slime.Hp = 1000;
+        float distance = Vector3.Distance(slime.transform.position, env.Player.transform.position);
+        slime.SendMessage("OnTriggerEnter", sword);
+        Wait(0.2f);
+        Assert.True(Vector3.Distance(slime.transform.position, env.Player.transform.position) > distance + 2);
+        Assert.Equal("SlimeDamaged", slime.GetComponent<Animator>().playing);
+
+        for (int i = 0; i < 60; i++)
+        {
+            slime = Object.Instantiate(env.Enemy, new Vector3(40, -3, 40), Quaternion.identity).GetComponent<Enemy>();
+            slime.Hp = 1;
+            slime.SendMessage("OnTriggerEnter", sword);
+        }
+        Wait(0.1f);
+        Assert.Equal(60, env.GameScore);
+        Assert.InRange(Object.FindObjectsOfType<Gold>().Length, 12, 28);
+    }
+
+    [Fact]
     public void HealTicksAFifthEveryFiftyTwoStepsUpToMaxHealth()
     {
         player.Health = 1;

@@ -13,11 +13,10 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float time { get; internal set; }
-        public static float fixedTime { get; internal set; }
-        public static float fixedDeltaTime { get { return 0.02f; } }
         public static float maximumDeltaTime { get { return 0.3333333f; } }
-        public static int frameCount { get; internal set; }
+        internal static float time, fixedTime;
+        internal const float fixedDeltaTime = 0.02f;
+        internal static int frameCount;
     }
 
     public enum KeyCode { Escape }
@@ -57,14 +56,10 @@ namespace UnityEngine
         public static void Quit() { Engine.quit = true; }
     }
 
+    /// <summary>There is no screen: the start's screen points are 600 by 1024, as the game sets.</summary>
     public static class Screen
     {
-        public static int width = 600, height = 1024;
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
+        public static void SetResolution(int width, int height, bool fullscreen) { }
     }
 
     public static class SystemInfo

@@ -168,11 +168,11 @@ namespace UnityEngine
                 if (pair.Item1 == null || pair.Item2 == null)
                     continue;
                 foreach (Component c in pair.Item1.gameObject.components.ToArray())
-                    if (c is Behaviour)
-                        ((Behaviour)c).Call("OnTriggerEnter", pair.Item2);
+                    if (c is MonoBehaviour)
+                        ((MonoBehaviour)c).Call("OnTriggerEnter", pair.Item2);
                 foreach (Component c in pair.Item2.gameObject.components.ToArray())
-                    if (c is Behaviour)
-                        ((Behaviour)c).Call("OnTriggerEnter", pair.Item1);
+                    if (c is MonoBehaviour)
+                        ((MonoBehaviour)c).Call("OnTriggerEnter", pair.Item1);
             }
         }
     }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine, not the engine: objects, components and messages as the game's scripts
 // call them. Nothing is drawn; Engine.cs runs the frame loop.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -237,12 +236,8 @@ namespace UnityEngine
         internal static void Deactivate(GameObject go)
         {
             foreach (Component c in go.components)
-            {
                 if (c is MonoBehaviour)
                     ((MonoBehaviour)c).StopAllCoroutines();
-                if (c is Behaviour && ((Behaviour)c).enabled)
-                    ((Behaviour)c).Call("OnDisable");
-            }
             foreach (Transform child in go.transform.children)
                 if (child.gameObject.active)
                     Deactivate(child.gameObject);
@@ -252,7 +247,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is Behaviour && ((Behaviour)c).Call(methodName, value))
+                if (c is MonoBehaviour && ((MonoBehaviour)c).Call(methodName, value))
                     received = true;
             if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
@@ -307,9 +302,7 @@ namespace UnityEngine
                 return false;
             try
             {
-                object result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-                if (result is IEnumerator && this is MonoBehaviour)
-                    ((MonoBehaviour)this).StartCoroutine((IEnumerator)result);
+                m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             catch (TargetInvocationException e)
             {
