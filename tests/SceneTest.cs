@@ -19,6 +19,7 @@ public abstract class SceneTest : IDisposable
         System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsFile);
         System.Environment.SetEnvironmentVariable("UNITY_ADS_RESULT", null);
         UnityEngine.Random.InitState(1);
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         scene = GameScene.Build();
     }
 
