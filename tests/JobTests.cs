@@ -297,10 +297,7 @@ public class JobTests : SceneTest
     [Fact]
     public void Job15_TheTowerAdBringsAPetAndTurnsTheTowerOff()
     {
-        Click("Play");
-        player.Health = 5000;
-        scene.Drag("VirtualJoystick", 170, 220);
-        Assert.True(WaitUntil(() => env.AdvPanel.activeSelf, 4));
+        WalkIntoTower();
         Assert.Equal(0f, Time.timeScale);
         Click("WatchAd");
         Assert.True(env.hasPet);

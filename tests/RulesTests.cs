@@ -272,10 +272,7 @@ public class RulesTests : SceneTest
     [Fact]
     public void TheTowerStaysOffAfterAPetUntilTheNextRound()
     {
-        Click("Play");
-        player.Health = 100000;
-        scene.Drag("VirtualJoystick", 170, 220);
-        Assert.True(WaitUntil(() => env.AdvPanel.activeSelf, 4));
+        WalkIntoTower();
         scene.Release("VirtualJoystick");
         Click("CloseAd");
         Assert.Equal(GameState.Play, env.State);

@@ -51,6 +51,15 @@ public abstract class SceneTest : IDisposable
         return condition();
     }
 
+    /// <summary>Plays a round and walks the player into the ad tower until its panel opens.</summary>
+    protected void WalkIntoTower()
+    {
+        Click("Play");
+        player.Health = 100000;
+        scene.Drag("VirtualJoystick", 170, 220);
+        Assert.True(WaitUntil(() => env.AdvPanel.activeSelf, 4));
+    }
+
     protected void GiveGold(int gold)
     {
         data.Gold = gold;

@@ -165,14 +165,8 @@ namespace UnityEngine
             touching.UnionWith(now);
             foreach (var pair in entered)
             {
-                if (pair.Item1 == null || pair.Item2 == null)
-                    continue;
-                foreach (Component c in pair.Item1.gameObject.components.ToArray())
-                    if (c is MonoBehaviour)
-                        ((MonoBehaviour)c).Call("OnTriggerEnter", pair.Item2);
-                foreach (Component c in pair.Item2.gameObject.components.ToArray())
-                    if (c is MonoBehaviour)
-                        ((MonoBehaviour)c).Call("OnTriggerEnter", pair.Item1);
+                pair.Item1.gameObject.Broadcast("OnTriggerEnter", pair.Item2);
+                pair.Item2.gameObject.Broadcast("OnTriggerEnter", pair.Item1);
             }
         }
     }

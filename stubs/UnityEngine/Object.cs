@@ -245,12 +245,18 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
+            if (!Broadcast(methodName, value))
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        // Calls the method on every script of this object; false when none has it.
+        internal bool Broadcast(string methodName, object value)
+        {
             bool received = false;
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour && ((MonoBehaviour)c).Call(methodName, value))
                     received = true;
-            if (!received)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            return received;
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
