@@ -460,7 +460,7 @@ public class GameScene
         Engine.Step(seconds);
     }
 
-    /// <summary>What the screen shows: panels, buttons, texts, bars and where things are.</summary>
+    /// <summary>What the screen shows and plays: panels, buttons, texts, bars, effects, sound and music, and where things are.</summary>
     public string Show()
     {
         var lines = new List<string>();
@@ -473,6 +473,35 @@ public class GameScene
             lines.Add("HP bar: " + environment.hp_Bar.fillAmount.ToString("0.00"));
         if (environment.ReadyPanel.activeInHierarchy)
             lines.Add("EXP bar: " + environment.ExpView.fillAmount.ToString("0.00"));
+        Character player = environment.PlayerChar;
+        if (environment.PlayPanel.activeInHierarchy)
+        {
+            lines.Add("skill bar: " + player.SkillGaugeImage.fillAmount.ToString("0.00"));
+            var effects = new List<string>();
+            if (player.Ghost.activeSelf)
+                effects.Add("ghost");
+            if (player.cState == CharacterState.vanish)
+                effects.Add("vanish");
+            if (player.CriticalIcon.activeSelf)
+                effects.Add("critical icon");
+            if (player.DizzyEffect.activeSelf)
+                effects.Add("dizzy");
+            if (player._healEffect.isPlaying)
+                effects.Add("heal");
+            Color body = player.material.color;
+            if (body.r == 1 && body.g == 0 && body.b == 0 && player.cState != CharacterState.vanish)
+                effects.Add("hit flash");
+            if (effects.Count > 0)
+                lines.Add("effects: " + string.Join(", ", effects));
+        }
+        var marks = new[] { SoundManager.instance.disAbleMark, BGMManager.instance.disAbleMark }.Where(m => m.activeInHierarchy);
+        if (marks.Any())
+            lines.Add("marks: " + string.Join(", ", marks.Select(m => m.name)));
+        AudioClip sound = SoundManager.instance.GetComponent<AudioSource>().lastOneShot;
+        if (sound != null)
+            lines.Add("sound: " + sound.name);
+        AudioSource music = BGMManager.instance.GetComponent<AudioSource>();
+        lines.Add("music: " + (music.isPlaying ? music.clip.name : "off"));
         lines.Add("player " + environment.Player.transform.position);
         foreach (Enemy e in UnityEngine.Object.FindObjectsOfType<Enemy>())
             lines.Add("slime " + e.transform.position + " HP " + e.Hp);
@@ -484,6 +513,16 @@ public class GameScene
             lines.Add("gold " + g.transform.position);
         foreach (Pet p in UnityEngine.Object.FindObjectsOfType<Pet>())
             lines.Add("pet " + p.transform.position);
+        foreach (DamageLog d in UnityEngine.Object.FindObjectsOfType<DamageLog>())
+            lines.Add("number " + d.GetComponent<TextMesh>().text + " " + d.GetComponent<TextMesh>().color);
+        foreach (SlimeMissle m in UnityEngine.Object.FindObjectsOfType<SlimeMissle>())
+            lines.Add("missile " + m.transform.position);
+        foreach (GameObject skill in GameObject.FindGameObjectsWithTag("SkillAtk"))
+            lines.Add("skill " + skill.GetComponent<MonoBehaviour>().GetType().Name + " " + skill.transform.position);
+        foreach (SpiderWeb w in UnityEngine.Object.FindObjectsOfType<SpiderWeb>())
+            lines.Add("web " + w.transform.position);
+        if (environment.GoldParty.activeInHierarchy)
+            lines.Add("gold party: " + UnityEngine.Object.FindObjectsOfType<GoldDrop>().Length + " coins");
         return string.Join(System.Environment.NewLine, lines);
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -115,7 +116,7 @@ public class JobTests : SceneTest
         BossEnemy boss = Object.FindObjectOfType<BossEnemy>();
         Assert.Equal(20, boss.STR);
         bool fired = false;
-        Assert.True(WaitUntil(() => (fired |= GameObject.FindGameObjectsWithTag("Missle").Length > 0) && boss == null, 60));
+        Assert.True(WaitUntil(() => (fired |= scene.Show().Contains("\nmissile (")) && boss == null, 60));
         Assert.True(fired);
         Assert.NotEmpty(Object.FindObjectsOfType<Gold>());
     }
@@ -129,6 +130,9 @@ public class JobTests : SceneTest
         Assert.False(player.DamagedRange.GetComponent<BoxCollider>().enabled);
         Assert.True(env.mainCamera.shake > 0);
         Assert.Equal(new Color(1, 0, 0, 0.2f).ToString(), player.material.color.ToString());
+        string shown = scene.Show();
+        Assert.Contains("effects: hit flash", shown);
+        Assert.Matches("number [0-9]+ " + Regex.Escape(Color.red.ToString()), shown);
         Assert.Equal(50f / 255, env.PlayPanel.GetComponent<Image>().color.a, 3);
 
         player.Health = 5000;
@@ -156,7 +160,7 @@ public class JobTests : SceneTest
         Hpdrink drink = Object.FindObjectOfType<Hpdrink>();
         scene.Drag("VirtualJoystick", 20, 210);
         Assert.True(WaitUntil(() => drink == null, 3));
-        Assert.True(player._healEffect.isPlaying);
+        Assert.Matches("effects: .*heal", scene.Show());
     }
 
     [Fact]
@@ -174,7 +178,8 @@ public class JobTests : SceneTest
         player.Health = 5000;
         Wait(2);
         Assert.InRange(player.SkillGaugeImage.fillAmount, 0.2f, 0.6f);
-        Assert.True(WaitUntil(() => Object.FindObjectsOfType<WindAttack>().Length > 0, 3));
+        Assert.Contains("skill bar: 0.", scene.Show());
+        Assert.True(WaitUntil(() => scene.Show().Contains("\nskill WindAttack ("), 3));
 
         Enemy slime = Object.Instantiate(env.Enemy, new Vector3(20, 0.3f, 20), Quaternion.identity).GetComponent<Enemy>();
         Wait(0.1f);
@@ -229,7 +234,7 @@ public class JobTests : SceneTest
 
         Click("GoldAd");
         Assert.Equal(5 + 5 * multiplier, data.Gold);
-        Assert.True(env.GoldParty.activeSelf);
+        Assert.Contains("gold party: 30 coins", scene.Show());
         Assert.False(scene.Click("GoldAd"));
         Click("Home");
         Assert.True(env.ReadyPanel.activeSelf);
@@ -356,7 +361,8 @@ public class JobTests : SceneTest
         Click("Music");
         Assert.False(Music().isPlaying);
         Wait(0.1f);
-        Assert.True(BGMManager.instance.disAbleMark.activeSelf);
+        Assert.Contains("marks: SoundOffMark, MusicOffMark", scene.Show());
+        Assert.Contains("music: off", scene.Show());
         Click("Play");
         Assert.False(Music().isPlaying);
         scene.Key("escape");

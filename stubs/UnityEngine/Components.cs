@@ -37,8 +37,10 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        // Plays for Unity's default duration, 5 s, then stops.
+        float stopTime = -1f;
+        public bool isPlaying { get { return Time.time < stopTime; } }
+        public void Play() { stopTime = Time.time + 5f; }
     }
 
     public class AudioClip : Object
