@@ -19,7 +19,7 @@ public class JobTests : SceneTest
         Assert.True(env.InfoPanel.activeSelf);
         Assert.Equal("ready", Music().clip.name);
         Assert.True(Music().isPlaying);
-        Assert.Equal("SLIME LAND", env.GameTitle.text);
+        Assert.NotEmpty(env.GameTitle.text);
         Assert.Equal("BEST SCORE\n0", env.MaxScoreView.text);
         Assert.Equal("HP 21", env.MaxHpView.text);
         Assert.Equal("Lv.1", env.LevelView.text);

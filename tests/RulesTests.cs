@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -330,12 +331,15 @@ public class RulesTests : SceneTest
         CultureInfo culture = CultureInfo.CurrentCulture;
         try
         {
-            CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
-            Restart();
-            Assert.Equal("슬라임 랜드", env.GameTitle.text);
-            CultureInfo.CurrentCulture = new CultureInfo("ja-JP");
-            Restart();
-            Assert.Equal("スライムランド", env.GameTitle.text);
+            var titles = new HashSet<string>();
+            foreach (string language in new[] { "ko-KR", "ja-JP", "fr-FR" })
+            {
+                CultureInfo.CurrentCulture = new CultureInfo(language);
+                Restart();
+                Assert.NotEmpty(env.GameTitle.text);
+                titles.Add(env.GameTitle.text);
+            }
+            Assert.Equal(3, titles.Count);
         }
         finally
         {

@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public abstract class SceneTest : IDisposable
 {
-    readonly string prefsFile = Path.Combine(Path.GetTempPath(), "slimeland-test-" + Guid.NewGuid() + ".json");
+    readonly string prefsFile = Path.Combine(Path.GetTempPath(), "arcadegame-test-" + Guid.NewGuid() + ".json");
     protected GameScene scene;
 
     protected SceneTest()

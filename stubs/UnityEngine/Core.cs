@@ -86,7 +86,7 @@ namespace UnityEngine
             get
             {
                 return System.Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS")
-                    ?? Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "SlimeLand", "PlayerPrefs.json");
+                    ?? Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "ArcadeGame", "PlayerPrefs.json");
             }
         }
 
