@@ -126,7 +126,7 @@ public class BossEnemy : MonoBehaviour
             {
                 environment.GameScore++;
                 SoundManager.instance.PlaySimeDie();
-                environment.GameExp++;
+                environment.GameExp += Exp;
                 // The boss always drops gold, unlike normal slimes.
                 GameObject gold = Instantiate(Gold, transform.position, Quaternion.identity);
                 environment.GarbegeInput(gold.transform);
@@ -215,6 +215,8 @@ public class BossEnemy : MonoBehaviour
 
     void Dead()
     {
+        // Ends a missile volley in progress, which would fire on and set State back to chase.
+        StopAllCoroutines();
         slimeCollider.enabled = false;
         transform.GetChild(0).gameObject.SetActive(false);
         State = string.Empty;

@@ -94,9 +94,11 @@ public class Character : MonoBehaviour
         {
             Dead();
         }
-
-        DmgCoroutine = Damgaed();
-        StartCoroutine(DmgCoroutine);
+        else
+        {
+            DmgCoroutine = Damgaed();
+            StartCoroutine(DmgCoroutine);
+        }
         // Disabling the hurtbox collider for 4 seconds is what makes the player invincible.
         StartCoroutine(Invincibility());
         environment.OnDamaged();
@@ -346,6 +348,9 @@ public class Character : MonoBehaviour
     }
     void VanishOff()
     {
+        // Only a Vanish in force is ended; otherwise the hurtbox may be off for a hit's invincibility.
+        if (cState != CharacterState.vanish)
+            return;
         CriticalReady = false;
         material.color = Color.white;
         DamagedRange.GetComponent<BoxCollider>().enabled = true;

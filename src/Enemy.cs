@@ -132,7 +132,7 @@ public class Enemy : MonoBehaviour
             {
                 environment.GameScore++;
                 SoundManager.instance.PlaySimeDie();
-                environment.GameExp++;
+                environment.GameExp += Exp;
                 _particleSystem1.Play();
                 _particleSystem2.Play();
 

@@ -172,7 +172,10 @@ public class SoundManager : MonoBehaviour
     }
     public void PlayBaseballHit()
     {
-        myAudio.PlayOneShot(baseballHit);
+        if (Environment.playerData.SoundOn)
+        {
+            myAudio.PlayOneShot(baseballHit);
+        }
     }
 
 }

@@ -128,6 +128,8 @@ public class JobTests : SceneTest
         int health = player.Health;
         Assert.True(WaitUntil(() => player.Health < health, 20));
         Assert.False(player.DamagedRange.GetComponent<BoxCollider>().enabled);
+        while (!player.PlayerPower().critical) { }
+        Assert.False(player.DamagedRange.GetComponent<BoxCollider>().enabled);
         Assert.True(env.mainCamera.shake > 0);
         Assert.Equal(new Color(1, 0, 0, 0.2f).ToString(), player.material.color.ToString());
         string shown = scene.Show();
@@ -136,11 +138,15 @@ public class JobTests : SceneTest
         Assert.Equal(50f / 255, env.PlayPanel.GetComponent<Image>().color.a, 3);
 
         player.Health = 5000;
-        Wait(4.1f);
+        Assert.True(WaitUntil(() => player.DamagedRange.GetComponent<BoxCollider>().enabled, 4.1f));
+        // Close to the zone, so no slime hit on the way leaves the player invincible in it.
+        env.Player.transform.position = new Vector3(0, 0, 17);
         scene.Drag("VirtualJoystick", 100, 250);
         Assert.True(WaitUntil(() => player.Health == 0, 5));
         Assert.InRange(env.Player.transform.position.z, 19f, 21f);
         Assert.True(player.Ghost.activeSelf);
+        Wait(0.5f);
+        Assert.Equal(new Color(0, 0.4f, 1, 0.7f).ToString(), player.material.color.ToString());
     }
 
     [Fact]

@@ -69,6 +69,10 @@ public class RulesTests : SceneTest
         Assert.InRange(hit.amount, (int)(player.Power * 2.7f), (int)(player.Power * 3.3f));
         Assert.Equal(CharacterState.idle, player.cState);
         Assert.True(player.DamagedRange.GetComponent<BoxCollider>().enabled);
+        Wait(2);
+        player.GetHit(1);
+        Wait(3.5f);
+        Assert.False(player.DamagedRange.GetComponent<BoxCollider>().enabled);
     }
 
     [Fact]
