@@ -222,7 +222,7 @@ public class Character : MonoBehaviour
         Health = MaxHealth;
         // The int cast makes the multiplier step only every 10 levels. Example: Lv 12 with total
         // STR 5 gives 120 + 5 × 2 = 130.
-        Power = 10 * Lv + (int)(STR + NowWeapon.STR) * (int)(0.1f * Lv + 1);
+        Power = 10 * Lv + (STR + NowWeapon.STR) * (int)(0.1f * Lv + 1);
 
     }
 

@@ -189,7 +189,7 @@ public class Enemy : MonoBehaviour
         {
             eState = EnemyState.blind;
         }
-        Invoke("SetIdle", (float)time);
+        Invoke("SetIdle", time);
     }
 
     /// <summary>

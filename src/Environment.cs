@@ -471,7 +471,7 @@ public class Environment : MonoBehaviour
                 GoldView.text = string.Empty + GameGold;
                 HpView.text = Player.GetComponent<Character>().Health + string.Empty;
                
-                float hp = (float)Player.GetComponent<Character>().Health / (float)MaxHpValue;
+                float hp = (float)Player.GetComponent<Character>().Health / MaxHpValue;
                 hp_Bar.fillAmount = hp;
 
 
@@ -483,7 +483,7 @@ public class Environment : MonoBehaviour
                 pauseButton.enabled = false;
                 //게임 종료 직후
                 HpView.text = Player.GetComponent<Character>().Health + string.Empty;
-                float hp2 = (float)Player.GetComponent<Character>().Health / (float)MaxHpValue;
+                float hp2 = (float)Player.GetComponent<Character>().Health / MaxHpValue;
                 hp_Bar.fillAmount = hp2;
                 Joystick.GetComponent<VirtualJoystick>().ResetJoystick();
                 Joystick.SetActive(false);
