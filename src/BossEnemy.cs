@@ -152,11 +152,8 @@ public class BossEnemy : MonoBehaviour
 
     public DamageInfo EnemyPower()
     {
-        int str = STR;
         // Damage is 80–120 % of STR, truncated. With STR 60 it ranges from 48 to 72.
-        DamageInfo Dmg = new DamageInfo(false, (int)Random.Range(str * 0.8f, str * 1.2f));
-
-        return Dmg;
+        return new DamageInfo(false, (int)Random.Range(STR * 0.8f, STR * 1.2f));
     }
 
     void SetActive()
@@ -174,7 +171,7 @@ public class BossEnemy : MonoBehaviour
     {
         stateLock = true;
         // Even odds between idle and a missile skill.
-        bool check = (Random.value < 0.5) ? false : true;
+        bool check = Random.value >= 0.5;
         if(check)
         {
             State = "idle";

@@ -64,8 +64,7 @@ public class Character : MonoBehaviour
     }
     private void Update()
     {
-        float gauge = NowWeapon.skillTimer / NowWeapon.delayConst;
-        SkillGaugeImage.fillAmount = gauge;
+        SkillGaugeImage.fillAmount = NowWeapon.skillTimer / NowWeapon.delayConst;
     }
 
     private void FixedUpdate()
@@ -118,7 +117,6 @@ public class Character : MonoBehaviour
 
     public DamageInfo PlayerPower()
     {
-        int power = Power;
         // Crit when ran, 0 to 10 in steps of 0.1, is below 1.1 plus 0.02 per DEX point. Example:
         // total DEX 0 crits on 11 of 101 rolls; each DEX point adds about 0.2 percentage points.
         float extraCritical = (DEX + NowWeapon.DEX) * 0.02f;
@@ -136,13 +134,13 @@ public class Character : MonoBehaviour
             CriticalReady = false;
             // The crit uses up Vanish and ends it early.
             VanishOff();
-            // Float Range includes both ends. Example: power 100 hits 270 to 330 on a crit, 90 to
+            // Float Range includes both ends. Example: Power 100 hits 270 to 330 on a crit, 90 to
             // 110 otherwise, truncated to int.
-            return new DamageInfo(true, (int)Random.Range(power * 2.7f, power * 3.3f));
+            return new DamageInfo(true, (int)Random.Range(Power * 2.7f, Power * 3.3f));
         }
         else
         {
-            return new DamageInfo(false, (int)Random.Range(power * 0.9f, power * 1.1f));
+            return new DamageInfo(false, (int)Random.Range(Power * 0.9f, Power * 1.1f));
         }
 
     }

@@ -155,10 +155,7 @@ public class Enemy : MonoBehaviour
 
     public DamageInfo EnemyPower()
     {
-        int str = STR;
-        DamageInfo Dmg = new DamageInfo(false, (int)Random.Range(str * 0.8f, str * 1.2f));
-
-        return Dmg;
+        return new DamageInfo(false, (int)Random.Range(STR * 0.8f, STR * 1.2f));
     }
 
     void SetActive()
@@ -217,7 +214,7 @@ public class Enemy : MonoBehaviour
     {
         stateLock = true;
         // Half the time it turns idle, otherwise it keeps chasing; either way there is a 3 s lock.
-        bool check = (Random.value < 0.5) ? false : true;
+        bool check = Random.value >= 0.5;
         if (check)
             eState = EnemyState.idle;
         yield return new WaitForSeconds(3.0f);

@@ -241,8 +241,7 @@ public class Environment : MonoBehaviour
             LoadWeaponList();
         }
 
-        int appOpenCount;
-        appOpenCount = PlayerPrefs.GetInt("appOpen");
+        int appOpenCount = PlayerPrefs.GetInt("appOpen");
         // A missing key reads as 0, so the info panel opens only on the first launch.
         // ResetPlayerData clears this key as well, so it opens again after a reset.
         if (appOpenCount == 0)
@@ -471,8 +470,7 @@ public class Environment : MonoBehaviour
                 GoldView.text = string.Empty + GameGold;
                 HpView.text = Player.GetComponent<Character>().Health + string.Empty;
                
-                float hp = (float)Player.GetComponent<Character>().Health / MaxHpValue;
-                hp_Bar.fillAmount = hp;
+                hp_Bar.fillAmount = (float)Player.GetComponent<Character>().Health / MaxHpValue;
 
 
 
@@ -483,8 +481,7 @@ public class Environment : MonoBehaviour
                 pauseButton.enabled = false;
                 //게임 종료 직후
                 HpView.text = Player.GetComponent<Character>().Health + string.Empty;
-                float hp2 = (float)Player.GetComponent<Character>().Health / MaxHpValue;
-                hp_Bar.fillAmount = hp2;
+                hp_Bar.fillAmount = (float)Player.GetComponent<Character>().Health / MaxHpValue;
                 Joystick.GetComponent<VirtualJoystick>().ResetJoystick();
                 Joystick.SetActive(false);
                 Player.GetComponent<Character>().AttackRange.SetActive(false);
@@ -757,8 +754,7 @@ public class Environment : MonoBehaviour
         SoundManager.instance.PlayMouseClick();
 
         int currentLoc = scroller.GetCurrentItem();
-        Weapon wp = new Weapon(currentLoc);
-        Player.SendMessage("RefreshWeapon", wp.ID);
+        Player.SendMessage("RefreshWeapon", currentLoc);
         SavePlayerData();
         LoadPlayerData();
 
@@ -1183,8 +1179,7 @@ public class Environment : MonoBehaviour
 
         // Stat points are rebuilt as 1 plus 3 per level above 1. For example, Lv 5 gives 1 + 4 × 3
         // = 13 points to spend again.
-        int num = 1 + ((playerData.Lv-1) * 3);
-        playerData.LeftStat = num;
+        playerData.LeftStat = 1 + ((playerData.Lv-1) * 3);
         SavePlayerData();
         LoadPlayerData();
     }

@@ -8,6 +8,6 @@ public class Player3DUI : MonoBehaviour
     void Update()
     {
         // Follows the target's position with a world-space offset; rotation is left alone.
-        transform.position = new Vector3(target.position.x, target.position.y, target.position.z) + offset;
+        transform.position = target.position + offset;
     }
 }

@@ -8,8 +8,7 @@ public class RandomItem : MonoBehaviour
     private void Awake()
     {
         // The int Range excludes the max, so 0 to 3 picks each of the four items equally.
-        int index = Random.Range(0, 4);
-        thisItem = (Item)index;
+        thisItem = (Item)Random.Range(0, 4);
         // Uncollected items vanish with their parent after 20 seconds.
         Destroy(transform.parent.gameObject, 20f);
     }

@@ -30,11 +30,6 @@ public class SlimeMissle : MonoBehaviour
 
     public DamageInfo EnemyPower()
     {
-
-        int str = STR;
-        DamageInfo Dmg = new DamageInfo(false, (int)Random.Range(str * 0.8f, str * 1.2f));
-
-
-        return Dmg;
+        return new DamageInfo(false, (int)Random.Range(STR * 0.8f, STR * 1.2f));
     }
 }

@@ -65,7 +65,7 @@ public class Weapon
                     this.DEX = 0;
 
                     this.skill = Skill.None;
-                    break; ;
+                    break;
                 }
             case 3:
                 {
@@ -206,7 +206,7 @@ public class Weapon
                     this.skill = Skill.Fried_Egg;
                     this.delayConst = 700;
 
-                    break; ;
+                    break;
                 }
         }
     }
