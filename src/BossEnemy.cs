@@ -125,7 +125,7 @@ public class BossEnemy : MonoBehaviour
             if (Hp <= 0)
             {
                 environment.GameScore++;
-                SoundManager.instance.PlaySimeDie();
+                SoundManager.instance.PlaySlimeDie();
                 environment.GameExp += Exp;
                 // The boss always drops gold, unlike normal slimes.
                 GameObject gold = Instantiate(Gold, transform.position, Quaternion.identity);

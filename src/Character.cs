@@ -56,7 +56,7 @@ public class Character : MonoBehaviour
         material.color = Color.white;
         Ghost.SetActive(false);
         // Gives Dead a handle to stop even if no hit has happened yet.
-        DmgCoroutine = Damgaed();
+        DmgCoroutine = Damaged();
     }
     private void Start()
     {
@@ -95,7 +95,7 @@ public class Character : MonoBehaviour
         }
         else
         {
-            DmgCoroutine = Damgaed();
+            DmgCoroutine = Damaged();
             StartCoroutine(DmgCoroutine);
         }
         // Disabling the hurtbox collider for 4 seconds is what makes the player invincible.
@@ -158,7 +158,7 @@ public class Character : MonoBehaviour
     /// Ten red flashes, 0.2 s on and 0.2 s off, skipping the last wait: 3.8 s, inside the 4 s
     /// invincibility.
     /// </summary>
-    IEnumerator Damgaed()
+    IEnumerator Damaged()
     {
         for (int i = 0; i < 10; i++)
         {
@@ -209,12 +209,12 @@ public class Character : MonoBehaviour
             EXPleft = (int)Mathf.Pow(2, (Environment.playerData.Lv + 1));
     }
 
-    public void CalCharInfo(int Lv, int H, int S, int Sp)
+    public void CalCharInfo(int Lv, int H, int S, int D)
     {
         Debug.Log("확인 레벨" + Lv);
         STR = S;
         Hp = H;
-        DEX = Sp;
+        DEX = D;
         // Example: Lv 3, H 2 gives 15 + 32 plus the weapon bonus; Health is refilled to this.
         MaxHealth = (5 * Lv + H * 16) + NowWeapon.PlusHealth;
         Health = MaxHealth;

@@ -5,9 +5,9 @@ public struct DamageInfo
     public bool critical;
     public int amount;
 
-    public DamageInfo(bool C, int Amount)
+    public DamageInfo(bool Critical, int Amount)
     {
-        this.critical = C;
+        this.critical = Critical;
         this.amount = Amount;
     }
 }

@@ -131,7 +131,7 @@ public class Enemy : MonoBehaviour
             if (Hp <= 0)
             {
                 environment.GameScore++;
-                SoundManager.instance.PlaySimeDie();
+                SoundManager.instance.PlaySlimeDie();
                 environment.GameExp += Exp;
                 _particleSystem1.Play();
                 _particleSystem2.Play();

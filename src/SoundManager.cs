@@ -42,7 +42,7 @@ public class SoundManager : MonoBehaviour
             myAudio.PlayOneShot(slimeAttack);
         }
     }
-    public void PlaySimeDie()
+    public void PlaySlimeDie()
     {
         // Both clips start together on the same source.
         if (Environment.playerData.SoundOn)
